@@ -1,0 +1,7 @@
+namespace Game.Entities
+{
+    interface ICard
+    {
+        void GetCard();
+    }
+}
