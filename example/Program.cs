@@ -33,9 +33,10 @@ public static class Program
         string shown = null;
         loop.Run(() =>
         {
-            if (Screen() != shown)
+            string screen = Screen();
+            if (screen != shown)
             {
-                System.Console.WriteLine(shown = Screen());
+                System.Console.WriteLine(shown = screen);
             }
             return false;
         });
@@ -123,7 +124,7 @@ public static class Program
         GameObject flash = new GameObject("Flash", typeof(AudioSource));
         flash.transform.position = new Vector3(0, -100, 0);
 
-        // Prefab assets: they stay out of the scene until instantiated.
+        // Prefabs: out of the scene until instantiated.
         RawImage chicken = Icon("chicken");
         RawImage cooked = Icon("cooked");
         GameObject pistol = new GameObject("Pistol");
