@@ -133,15 +133,17 @@ public sealed class GameTests
     [Fact]
     public void BeatingABossLoadsTheNextScene()
     {
-        UnityEngine.Random.InitState(51); // the player hits three times; the Fish's roll after its defeat would hit
+        UnityEngine.Random.InitState(51); // the player hits three times
         Load(1);
         Rounds(2);
+        Stopwatch watch = Stopwatch.StartNew();
         Assert.True(Type("Shoot"));
         Assert.Equal(new Vector3(-56, 341, 543), At("/Boss pro"));
         Until(() => Scene == 2, 2);
         string fresh = "StartPlayerImages: chicken chicken chicken | StartBossImages: chicken chicken chicken | boss model: muky";
         Assert.Contains(fresh, Screen);
-        Until(() => output.ToString().Contains("MissingReferenceException"), 3);
+        loop.Run(() => watch.Elapsed.TotalSeconds > 3);
+        Assert.DoesNotContain("Exception", output.ToString());
         Assert.Contains(fresh, Screen);
     }
 

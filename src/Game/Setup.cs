@@ -73,12 +73,12 @@ namespace Game
                 flash.transform.localScale = flashScale;
                 flashAudio.Play();
 
-                // A boss at 0 health triggers Die and the scene change, but the round goes on with
-                // the boss's shot.
+                // A boss at 0 health triggers Die and the scene change, so the round ends there.
                 boss.Health -= 1;
 
                 await Task.Delay(WAIT_FLASH);
                 flash.transform.position = flashSpawn;
+                if (boss.Health == 0) return;
             }
 
             //Moves the model towards the boss
