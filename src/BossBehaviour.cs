@@ -30,8 +30,7 @@ public class BossBehaviour : MonoBehaviour
         //Changes to the damaged texture
         for (int i = 0; i < textures.Length; i++)
         {
-            Texture t = textures[i];
-            material.SetTexture("_MainTex", t);
+            material.SetTexture("_MainTex", textures[i]);
             // Each frame stays up for WAIT_TIME ms, so a set of 4 textures takes about one second.
             await Task.Delay(WAIT_TIME);
         }

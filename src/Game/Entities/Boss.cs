@@ -55,9 +55,8 @@ namespace Game.Entities
 
         public override void Spawn(Transform transform)
         {
-            GameObject boss = Object.Instantiate(prefabBoss, transform.position, transform.rotation);
-            boss.name = "Boss pro";
-            bossModel = boss;
+            bossModel = Object.Instantiate(prefabBoss, transform.position, transform.rotation);
+            bossModel.name = "Boss pro";
 
             // Needs an object at this exact hierarchy path, or Find returns null and this line
             // throws.

@@ -26,21 +26,20 @@ namespace Game.Entities
             {
                 // Clamping means overkill or a negative value can't go out of range; e.g. setting
                 // -1 stores 0.
-                short actualHealth = (short)Mathf.Clamp(value, 0, maxHealth);
-                health = actualHealth;
+                health = (short)Mathf.Clamp(value, 0, maxHealth);
 
                 for (int i = healthImages.Count - 1; i >= 0; i--)
                 {
                     // Every icon from index health upwards is shown as cooked; at health 2 of 3,
                     // only index 2 changes.
-                    if (i >= actualHealth)
+                    if (i >= health)
                     {
                         healthImages[i].texture = cooked;
                     }
                 }
 
                 // Every set, even one that doesn't lower health, calls either Die or OnDamage.
-                if (actualHealth == 0) Die();
+                if (health == 0) Die();
                 else OnDamage();
             }
         }
