@@ -21,13 +21,13 @@ namespace Game.Entities
         RawImage sprite1;
         RawImage sprite2;
 
-        public Boss(byte maxHealth, Transform transform, Panel startHealth, GameObject prefab, RawImage a, RawImage b) :
-            base(maxHealth, b.texture)
+        public Boss(byte maxHealth, Transform transform, Panel startHealth, GameObject prefab, RawImage chicken, RawImage cook) :
+            base(maxHealth, cook.texture)
         {
             prefabBoss = prefab;
 
-            sprite1 = a;
-            sprite2 = b;
+            sprite1 = chicken;
+            sprite2 = cook;
         }
 
         public override void Die()

@@ -15,13 +15,13 @@ namespace Game.Entities
         /// The first RawImage is cloned for each health icon; the second's texture is shown once a
         /// point is lost.
         /// </summary>
-        public Player(byte maxHealth, Transform transform, RawImage a, RawImage b) : base(maxHealth, b.texture) 
+        public Player(byte maxHealth, Transform transform, RawImage chicken, RawImage cook) : base(maxHealth, cook.texture) 
         {
             // Moves the main camera to the spawner, which makes it the player's point of view.
             Spawn(transform);
 
-            sprite1 = a;
-            sprite2 = b;
+            sprite1 = chicken;
+            sprite2 = cook;
 
             // Needs /Canvas/StartPlayerImages to exist in the scene.
             Transform panel = GameObject.Find("/Canvas/StartPlayerImages").transform;
