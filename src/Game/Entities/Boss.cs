@@ -61,14 +61,14 @@ namespace Game.Entities
             // Needs an object at this exact hierarchy path, or Find returns null and this line
             // throws.
             Transform panel = GameObject.Find("/Canvas/StartBossImages").transform;
-            float s = 50;
+            float iconSize = 50;
 
             for (int i = maxHealth; i > 0; i--)
             {
                 RawImage rawImage = Object.Instantiate(sprite1, Vector3.zero, Quaternion.identity);
                 rawImage.transform.SetParent(panel);
                 // Icons go leftwards: i=3 is at x=-180, i=1 at x=-60.
-                rawImage.rectTransform.localPosition = Vector3.left * i * (s + 10);
+                rawImage.rectTransform.localPosition = Vector3.left * i * (iconSize + 10);
                 rawImage.rectTransform.localScale = Vector3.one;
 
                 healthImages.Add(rawImage);

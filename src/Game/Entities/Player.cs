@@ -25,14 +25,14 @@ namespace Game.Entities
 
             // Needs /Canvas/StartPlayerImages to exist in the scene.
             Transform panel = GameObject.Find("/Canvas/StartPlayerImages").transform;
-            float s = 50;
+            float iconSize = 50;
 
             for (int i = maxHealth; i > 0; i--)
             {
                 RawImage rawImage = Object.Instantiate(sprite1, Vector3.zero, Quaternion.identity);
                 rawImage.transform.SetParent(panel);
                 // Icons go rightwards: i=1 at x=60, i=3 at x=180.
-                rawImage.rectTransform.localPosition = Vector3.right * i * (s + 10);
+                rawImage.rectTransform.localPosition = Vector3.right * i * (iconSize + 10);
                 rawImage.rectTransform.localScale = Vector3.one;
 
                 healthImages.Add(rawImage);
